@@ -64,7 +64,7 @@ public static class Example
         controller.moveSpeed = 5;
         controller.statusMax = 3;
         controller.statusTrigger = forms.Select(size => Place("Status", 0, 0, player, size)).ToArray();
-        foreach (var detector in controller.statusTrigger) detector.AddComponent<NextStatusDetec>().isStatueDetec = false;
+        foreach (var detector in controller.statusTrigger) detector.AddComponent<NextStatusDetec>();
 
         map = Place("Untagged", 0, 0);
         map.AddComponent<Rigidbody2D>();

@@ -3,14 +3,16 @@ using UnityEngine;
 public class NextStatusDetec : MonoBehaviour
 {
     /// <summary>
-    /// Starts true, so it stays true until a "Map" collider leaves this trigger.
+    /// Set while a "Map" collider overlaps this trigger.
     /// </summary>
-    public bool isStatueDetec = true;
+    public bool isStatueDetec;
+    int mapCount;
 
     private void OnTriggerEnter2D(Collider2D collision)
     {
         if (collision.gameObject.tag == "Map")
         {
+            mapCount++;
             isStatueDetec = true;
             Debug.Log(isStatueDetec);
         }
@@ -20,9 +22,7 @@ public class NextStatusDetec : MonoBehaviour
     {
         if (collision.gameObject.tag == "Map")
         {
-            // Only an exit clears the flag; overlapping several "Map" colliders can clear it while
-            // one still touches.
-            isStatueDetec = false;
+            isStatueDetec = --mapCount > 0;
             Debug.Log(isStatueDetec);
         }
     }

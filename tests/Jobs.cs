@@ -33,9 +33,9 @@ public class Jobs
             Assert.Equal((form, width), (Form, player.GetComponent<PolygonCollider2D>().size.x));
         }
         var tall = player.GetComponent<CharacterController>().statusTrigger[2].GetComponent<NextStatusDetec>();
-        Play("270");
+        Play("270", "6 UpArrow");
         Assert.True(tall.isStatueDetec);
-        Play("Space");
+        Play("6 DownArrow", "Space");
         Assert.Equal("Status1", Form);
         Play("", "Space", "100");
         Assert.False(tall.isStatueDetec);
