@@ -23,6 +23,7 @@ public class GmaeManager : MonoBehaviour
     [Header("关卡数量")]
     public int levelMax;
     int random;
+    int statusIn;
 
     // Start is called before the first frame update
     void Start()
@@ -56,7 +57,7 @@ public class GmaeManager : MonoBehaviour
         if (Input.GetKeyUp(KeyCode.LeftShift) || Input.GetKeyUp(KeyCode.RightShift))
         {
             Global.worldSpeed = Global.slowWorldSpeed;
-            Global.banChange = false;
+            Global.banChange = statusIn > 0;
         }
 
         if (isPass && Input.GetKeyDown(KeyCode.Escape))
@@ -67,8 +68,6 @@ public class GmaeManager : MonoBehaviour
         }
         Debug.Log(isMenu);
 
-        // The flag stays set until the scene reloads, so GameOver and the LoadLevel coroutine
-        // start again every frame until then.
         if (Global.gameOver)
         {
             GameOver();
@@ -82,6 +81,7 @@ public class GmaeManager : MonoBehaviour
     //游戏结束
     void GameOver()
     {
+        Global.gameOver = false;
         SceneManager.UnloadSceneAsync(SceneManager.GetSceneByName(SceneManager.GetActiveScene().name));
 
         StartCoroutine(LoadLevel(SceneManager.GetActiveScene().buildIndex));
@@ -90,6 +90,7 @@ public class GmaeManager : MonoBehaviour
     //通行下一关
     void NextLevel()
     {
+        Global.nextLevel = false;
         SceneManager.UnloadSceneAsync(SceneManager.GetSceneByName(SceneManager.GetActiveScene().name));
 
         // Build indices 0..levelMax-1 are levels; after the last one, for example index 2 with
@@ -162,8 +163,9 @@ public class GmaeManager : MonoBehaviour
     {
         if (collision.gameObject.tag == "Status")
         {
-            // Any "Status"-tagged object touching this trigger blocks form changes until it
-            // leaves.
+            // Any "Status"-tagged object touching this trigger blocks form changes until the last
+            // one leaves.
+            statusIn++;
             Global.banChange = true;
         }
     }
@@ -172,7 +174,7 @@ public class GmaeManager : MonoBehaviour
     {
         if (collision.gameObject.tag == "Status")
         {
-            Global.banChange = false;
+            Global.banChange = --statusIn > 0;
         }
     }
 }

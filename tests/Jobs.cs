@@ -59,7 +59,7 @@ public class Jobs
     [Fact]
     public void ManagersZoneBansChange()
     {
-        Play("40 UpArrow", "Space");
+        Play("40 UpArrow", "Space", "4 DownArrow", "Space");
         Assert.Equal("Status1", Form);
         Play("40 DownArrow", "Space");
         Assert.Equal("Status2", Form);
