@@ -25,7 +25,7 @@ public class CharacterController : MonoBehaviour
     GameObject statusPreform;
     public int statusMax;
 
-    Transform lostPos;
+    Vector2 lostPos;
 
     void Start()
     {
@@ -36,6 +36,7 @@ public class CharacterController : MonoBehaviour
         // The polygon is built from the sprite at add time, so the sprite must be set first.
         thisCollider = gameObject.AddComponent<PolygonCollider2D>();
         thisCollider.enabled = true;
+        lostPos = transform.position;
     }
 
     // Update is called once per frame
@@ -50,10 +51,10 @@ public class CharacterController : MonoBehaviour
             // here.
             OverNextStatus();
             GetNextStatus();
-            // lostPos holds this same transform, not a copy, so this leaves the position as it is.
-            transform.position = lostPos.position;
+            // Puts back the position that the last frame ended with.
+            transform.position = lostPos;
         }
-        lostPos = transform;
+        lostPos = transform.position;
 
         Debug.Log(statusCount);
     }
@@ -87,8 +88,8 @@ public class CharacterController : MonoBehaviour
     //进入下一个状态需无障碍
     void OverNextStatus()
     {
-        // Checks at most three forms ahead; it stops at the first one whose trigger is not set.
-        for (int i = 0; i < 3; i++)
+        // Checks the other forms ahead; it stops at the first one whose trigger is not set.
+        for (int i = 0; i < statusMax - 1; i++)
         {
             // Maps the next form to a zero-based index: with statusMax 3 and statusCount 3 this
             // wraps to 0, otherwise it equals statusCount.
