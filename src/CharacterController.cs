@@ -22,21 +22,21 @@ public class CharacterController : MonoBehaviour
     public GameObject[] statusTrigger;
 
     [Header("状态信息")]
-    GameObject statusPreform;
+    GameObject statusPrefab;
     public int statusMax;
 
-    Vector2 lostPos;
+    Vector2 lastPos;
 
     void Start()
     {
         thisSprite = GetComponent<SpriteRenderer>();
         // Always begins in form 1, matching statusCount's start value.
-        statusPreform = Resources.Load("Status1") as GameObject;
-        thisSprite.sprite = statusPreform.GetComponent<SpriteRenderer>().sprite;
+        statusPrefab = Resources.Load("Status1") as GameObject;
+        thisSprite.sprite = statusPrefab.GetComponent<SpriteRenderer>().sprite;
         // The polygon is built from the sprite at add time, so the sprite must be set first.
         thisCollider = gameObject.AddComponent<PolygonCollider2D>();
         thisCollider.enabled = true;
-        lostPos = transform.position;
+        lastPos = transform.position;
     }
 
     // Update is called once per frame
@@ -52,9 +52,9 @@ public class CharacterController : MonoBehaviour
             OverNextStatus();
             GetNextStatus();
             // Puts back the position that the last frame ended with.
-            transform.position = lostPos;
+            transform.position = lastPos;
         }
-        lostPos = transform.position;
+        lastPos = transform.position;
 
         Debug.Log(statusCount);
     }
@@ -75,12 +75,12 @@ public class CharacterController : MonoBehaviour
             statusCount++;
         }
         
-        statusPreform = Resources.Load("Status" + statusCount) as GameObject;
+        statusPrefab = Resources.Load("Status" + statusCount) as GameObject;
 
         // A new PolygonCollider2D is needed to fit the new sprite's outline; the old one is
         // removed first.
         Destroy(thisCollider);
-        thisSprite.sprite = statusPreform.GetComponent<SpriteRenderer>().sprite;
+        thisSprite.sprite = statusPrefab.GetComponent<SpriteRenderer>().sprite;
         thisCollider = gameObject.AddComponent<PolygonCollider2D>();
         thisCollider.enabled = true;
     }
