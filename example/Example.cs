@@ -62,7 +62,7 @@ public static class Example
         controller.rb2D = player.AddComponent<Rigidbody2D>();
         player.AddComponent<SpriteRenderer>();
         controller.moveSpeed = 5;
-        controller.statusMax = 3;
+        controller.statusMax = forms.Length;
         controller.statusTrigger = forms.Select(size => Place("Status", 0, 0, player, size)).ToArray();
         foreach (var detector in controller.statusTrigger) detector.AddComponent<NextStatusDetec>();
 
