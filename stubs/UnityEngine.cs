@@ -26,7 +26,7 @@ namespace UnityEngine
     public class Object
     {
         public string name;
-        public static void Destroy(Object obj) => (obj as Component)?.gameObject.components.Remove((Component)obj);
+        public static void Destroy(Object obj) { if (obj is Component c) c.gameObject.components.Remove(c); }
     }
 
     public class GameObject : Object
